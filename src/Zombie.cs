@@ -56,7 +56,7 @@ namespace GTA_Zombie
             Function.Call(Hash.GET_GROUND_Z_FOR_3D_COORD, pos.X, pos.Y, pos.Z, groundz);
 
             // The ped stands at the ground height found below pos, not at pos.Z.
-            Ped p = World.CreatePed(PedHash.ZombieA01SMM, new Vector3(pos.X, pos.Y, groundz.GetResult<float>()));
+            Ped p = World.CreatePed(PedHash.Zombie01, new Vector3(pos.X, pos.Y, groundz.GetResult<float>()));
 
             // Strength is used directly as armour; higher values make the zombie harder to kill.
             p.Armor = strength;

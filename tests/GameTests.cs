@@ -114,6 +114,8 @@ namespace GTA_Zombie.Tests
             game.GameTick();
 
             Assert.All(wave, z => Assert.True(Exists(z.Ped)));
+            // A second batch joins while no more than five stand; then spawning waits.
+            Assert.Equal(10, game.ZombiesAlive.Count);
             Assert.False(Exists(bystander));
             Assert.Equal(0, Game.Player.WantedLevel);
         }
@@ -177,12 +179,14 @@ namespace GTA_Zombie.Tests
         public void ARoundEndsOnceItsKillsAreMetAndTheNextOneFollows()
         {
             GTA_Zombie.ZombieGame game = StartedGame();
-            while (game.ZombiesNeededToProgress > 0)
+            // Each tick tops the wave up to ten before crediting the five shot: two ticks reach 0.
+            for (int i = 0; i < 2; i++)
             {
                 foreach (Zombie z in game.ZombiesAlive)
                     World.Shoot(alice, z.Ped);
                 game.GameTick();
             }
+            Assert.Equal(0, game.ZombiesNeededToProgress);
             List<Ped> standing = Peds(game.ZombiesAlive);
             Assert.NotEmpty(standing);
 

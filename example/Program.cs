@@ -22,8 +22,9 @@ namespace GTA_Zombie.Example
 
             // Ticks until a round has ended and its standing zombies are gone, shooting every
             // standing zombie after each tick, as Alice or Bob in turn, and the last of each wave
-            // with no player's shot.
-            int tick = 0, kills = 0;
+            // with no player's shot. A shot wave leaves none standing for the tick that credits it;
+            // two such ticks in a row mean the round has ended.
+            int tick = 0, kills = 0, emptyticks = 0;
             Ped[] standing;
             do
             {
@@ -38,7 +39,8 @@ namespace GTA_Zombie.Example
                     else World.Shoot(i % 2 == 0 ? alice : bob, standing[i]);
                     kills++;
                 }
-            } while (kills == 0 || standing.Length > 0);
+                emptyticks = standing.Length > 0 ? 0 : emptyticks + 1;
+            } while (kills == 0 || emptyticks < 2);
 
             script.DeliverTick();
             alice.Kill();

@@ -142,15 +142,19 @@ namespace GTA_Zombie
                 set { zombiestrength = value; }
             }
 
+            // One generator for every roll and pick: Randoms built close together share a time-based
+            // seed and would repeat the same roll.
+            private static readonly Random random = new Random();
+
             /// <summary>
-            /// Builds a new Random on each read. Reads made close together can share a time-based
-            /// seed and pick the same player.
+            /// Reads the next value of the shared generator, so reads made close together can
+            /// pick different players.
             /// </summary>
             private int GetRandomPlayer
             {
                 get
                 {
-                    Random r = new Random();
+                    Random r = random;
                     return r.Next(0, players.Count);
                 }
             }
@@ -237,20 +241,20 @@ namespace GTA_Zombie
                             // The tiers are tried in order with separate rolls, so a big drop
                             // happens only when the normal roll fails. With lootchance 15 and
                             // biglootchance 5, the big tier's real chance is 0.85 × 5% = 4.25%.
-                            if (new Random().Next(0, 100) < lootchance)
+                            if (random.Next(0, 100) < lootchance)
                             {
                                 for (int j = 0; j < lootmultiplier; j++)
                                     DropCash(zomb.Ped.Position, "prop_ld_wallet_pickup");
                             }
-                            else if(new Random().Next(0, 100) < biglootchance)
+                            else if(random.Next(0, 100) < biglootchance)
                             {
                                 for (int j = 0; j < lootmultiplier; j++)
-                                    DropCashVariable(zomb.Ped.Position, new Random().Next(3000, 10000));
+                                    DropCashVariable(zomb.Ped.Position, random.Next(3000, 10000));
                             }
-                            else if (new Random().Next(0, 100) < maxlootchance)
+                            else if (random.Next(0, 100) < maxlootchance)
                             {
                                 for (int j = 0; j < lootmultiplier; j++)
-                                    DropCashVariable(zomb.Ped.Position, new Random().Next(10000, 40000));
+                                    DropCashVariable(zomb.Ped.Position, random.Next(10000, 40000));
                             }
 
                             zombiesdead.Add(zomb);
@@ -377,13 +381,13 @@ namespace GTA_Zombie
             private void UpdateZombiesforRound()
             {
                 // Spawning is skipped only when the living count is strictly above the max. At or
-                // below the max it adds a full zombiesmaxamount batch, so numbers can build up:
-                // max 5 with 5 alive gives 10.
+                // below the max it tops the list up to zombiesmaxamount; zombies that died this
+                // tick still count until the loop in GameTick removes them.
                 if (zombiesalive.Count > zombiesmaxamount) return;
 
                 if (zombiesneededtoprogress > 0)
                 {
-                    for (int i = 0; i < zombiesmaxamount; i++)
+                    for (int i = zombiesalive.Count; i < zombiesmaxamount; i++)
                         zombiesalive.Add(CreateZombie(players[GetRandomPlayer].Position.Around(20), zombiestrength));
                 }
                 else
@@ -847,9 +851,8 @@ namespace GTA_Zombie
             if (prop != null)
             {
                 Model model = new Model(prop);
-                // The model is requested but never waited on, so the pickup may be made before the
-                // model has loaded.
-                model.Request();
+                // Waits up to a second for the model to load, so the pickup is not made without it.
+                model.Request(1000);
                 Function.Call(Hash.CREATE_AMBIENT_PICKUP, pickuphash, pos.X, pos.Y, pos.Z, 0, 2000, model.Hash, 0, 1);
             }
             else
@@ -863,7 +866,7 @@ namespace GTA_Zombie
         public static void DropCashVariable(Vector3 pos, int amount)
         {
             Model propmodel = new Model(289396019);
-            propmodel.Request();
+            propmodel.Request(1000);
             int pickuphash = Function.Call<int>(Hash.GET_HASH_KEY, "PICKUP_MONEY_CASE");
             Function.Call(Hash.CREATE_AMBIENT_PICKUP, pickuphash, pos.X, pos.Y, pos.Z, 0, amount, propmodel.Hash, 0, 1);
             propmodel.MarkAsNoLongerNeeded();

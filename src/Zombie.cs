@@ -13,6 +13,8 @@ namespace GTA_Zombie
         private Vector3 position;
         private int tickcount;
         private int strength;
+        // Shared, as Randoms built in the same tick share a time-based seed and pick alike.
+        private static readonly Random random = new Random();
 
         public Ped Ped
         {
@@ -64,6 +66,9 @@ namespace GTA_Zombie
             if (!Function.Call<bool>(Hash.HAS_ANIM_SET_LOADED, "move_m@drunk@verydrunk"))
             {
                 Function.Call(Hash.REQUEST_ANIM_SET, "move_m@drunk@verydrunk");
+                // The set loads asynchronously; the clipset below needs it in memory.
+                while (!Function.Call<bool>(Hash.HAS_ANIM_SET_LOADED, "move_m@drunk@verydrunk"))
+                    Script.Wait(0);
             }
             Function.Call(Hash.SET_PED_MOVEMENT_CLIPSET, p.Handle, "move_m@drunk@verydrunk", 1048576000);
             Function.Call(Hash.SET_PED_VEHICLE_FORCED_SEAT_USAGE, p.Handle, true);
@@ -82,7 +87,7 @@ namespace GTA_Zombie
 
         private Ped GetRandomPlayer(List<Ped> peds)
         {
-            Random rnd = new Random();
+            Random rnd = random;
             // Next excludes its upper bound, so every index from 0 to Count - 1 can be picked; an
             // empty list makes this throw.
             return peds[rnd.Next(0, peds.Count)];

@@ -70,6 +70,16 @@ namespace GTA
         {
         }
 
+        /// <summary>
+        /// Requests the model and waits up to timeout ms for it to load. Every model here is
+        /// loaded at once.
+        /// </summary>
+        public bool Request(int timeout)
+        {
+            Request();
+            return true;
+        }
+
         public void MarkAsNoLongerNeeded()
         {
         }

@@ -114,8 +114,8 @@ namespace GTA_Zombie.Tests
             game.GameTick();
 
             Assert.All(wave, z => Assert.True(Exists(z.Ped)));
-            // A second batch joins while no more than five stand; then spawning waits.
-            Assert.Equal(10, game.ZombiesAlive.Count);
+            // The wave is kept at its maximum of five: no second batch joins.
+            Assert.Equal(5, game.ZombiesAlive.Count);
             Assert.False(Exists(bystander));
             Assert.Equal(0, Game.Player.WantedLevel);
         }
@@ -179,10 +179,11 @@ namespace GTA_Zombie.Tests
         public void ARoundEndsOnceItsKillsAreMetAndTheNextOneFollows()
         {
             GTA_Zombie.ZombieGame game = StartedGame();
-            // Each tick tops the wave up to ten before crediting the five shot: two ticks reach 0.
-            for (int i = 0; i < 2; i++)
+            // Each tick tops the wave up to five before crediting the ones shot: shooting all but
+            // one standing zombie, up to the kills still needed, five ticks reach 0.
+            for (int i = 0; i < 5; i++)
             {
-                foreach (Zombie z in game.ZombiesAlive)
+                foreach (Zombie z in game.ZombiesAlive.Skip(1).Take(game.ZombiesNeededToProgress))
                     World.Shoot(alice, z.Ped);
                 game.GameTick();
             }
@@ -245,12 +246,13 @@ namespace GTA_Zombie.Tests
             Assert.True(FightsAPlayer(idle));
 
             // With the stale one, five lie dead and stay; the sixth clears them all.
-            List<Ped> corpses = Peds(game.ZombiesAlive).Take(5).ToList();
+            List<Ped> corpses = Peds(game.ZombiesAlive);
             corpses.Take(4).ToList().ForEach(p => p.Kill());
             game.GameTick();
             Assert.Equal(5, game.ZombiesDead.Count);
             Assert.All(corpses.Take(4), p => Assert.True(Exists(p)));
 
+            corpses.Add(game.ZombiesAlive[0].Ped);
             corpses[4].Kill();
             game.GameTick();
             Assert.Empty(game.ZombiesDead);

@@ -154,8 +154,7 @@ namespace GTA_Zombie
             {
                 get
                 {
-                    Random r = random;
-                    return r.Next(0, players.Count);
+                    return random.Next(0, players.Count);
                 }
             }
 

@@ -87,10 +87,9 @@ namespace GTA_Zombie
 
         private Ped GetRandomPlayer(List<Ped> peds)
         {
-            Random rnd = random;
             // Next excludes its upper bound, so every index from 0 to Count - 1 can be picked; an
             // empty list makes this throw.
-            return peds[rnd.Next(0, peds.Count)];
+            return peds[random.Next(0, peds.Count)];
         }
 
     }

@@ -357,11 +357,11 @@ namespace GTA_Zombie
                             Ped p = Function.Call<Ped>(Hash.GET_PLAYER_PED, i);
                             if(Function.Call<bool>(Hash.DOES_ENTITY_EXIST, p.Handle))
                             {
-                                Ped playeridx = players.Find((item) => { return item.Handle == p.Handle; });
-                                if (playeridx != null)
+                                Ped listedplayer = players.Find((item) => { return item.Handle == p.Handle; });
+                                if (listedplayer != null)
                                 {
                                     string name = Function.Call<string>(Hash.GET_PLAYER_NAME, i);
-                                    UI.Notify(string.Format("- {0} -\nKills: {1}\nRounds Survived: {2}", name, killcount[players.IndexOf(playeridx)], currentround - 1));
+                                    UI.Notify(string.Format("- {0} -\nKills: {1}\nRounds Survived: {2}", name, killcount[players.IndexOf(listedplayer)], currentround - 1));
                                 }
                             }
                         }

@@ -150,7 +150,7 @@ namespace GTA_Zombie
             /// Reads the next value of the shared generator, so reads made close together can
             /// pick different players.
             /// </summary>
-            private int GetRandomPlayer
+            private int RandomPlayerIndex
             {
                 get
                 {
@@ -282,7 +282,7 @@ namespace GTA_Zombie
                         if (!zomb.Ped.IsInCombat)
                         {
                             zomb.Ped.Task.ClearAllImmediately();
-                            zomb.Ped.Task.FightAgainst(players[GetRandomPlayer]);
+                            zomb.Ped.Task.FightAgainst(players[RandomPlayerIndex]);
                         }
                     }
 
@@ -387,7 +387,7 @@ namespace GTA_Zombie
                 if (zombiesneededtoprogress > 0)
                 {
                     for (int i = zombiesalive.Count; i < zombiesmaxamount; i++)
-                        zombiesalive.Add(CreateZombie(players[GetRandomPlayer].Position.Around(20), zombiestrength));
+                        zombiesalive.Add(CreateZombie(players[RandomPlayerIndex].Position.Around(20), zombiestrength));
                 }
                 else
                 {

@@ -142,9 +142,9 @@ namespace GTA_Zombie
                 set { zombiestrength = value; }
             }
 
-            // One generator for every roll and pick: Randoms built close together share a time-based
-            // seed and would repeat the same roll.
-            private static readonly Random random = new Random();
+            // One generator for every roll and pick, the one Zombie picks targets with: Randoms
+            // built close together share a time-based seed and would repeat the same roll.
+            private static readonly Random random = Zombie.random;
 
             /// <summary>
             /// Reads the next value of the shared generator, so reads made close together can

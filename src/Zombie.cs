@@ -14,7 +14,8 @@ namespace GTA_Zombie
         private int tickcount;
         private int strength;
         // Shared, as Randoms built in the same tick share a time-based seed and pick alike.
-        private static readonly Random random = new Random();
+        // ZombieGame rolls from it too.
+        internal static readonly Random random = new Random();
 
         public Ped Ped
         {
